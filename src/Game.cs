@@ -580,7 +580,7 @@ namespace BlastStarRetro
     {
         //Background color
         ScrGrp.FillRectangle(
-            new System.Drawing.SolidBrush(System.Drawing.Color.Black),
+            System.Drawing.Brushes.Black,
             0, 0, WIDTH, HEIGHT
         );
 
