@@ -327,10 +327,10 @@ namespace BlastStarRetro
     {
         // A named mutex allows only one running instance. The KeepAlive call stops the mutex from
         // being collected before the window closes.
-        System.Threading.Mutex Muxt =
+        System.Threading.Mutex mutex =
             new System.Threading.Mutex(false, TITLE);
 
-        if (Muxt.WaitOne(0, false) == true) 
+        if (mutex.WaitOne(0, false) == true) 
         {
             Game game = new Game();
 
@@ -345,8 +345,8 @@ namespace BlastStarRetro
             game.End();
         }
 
-        GC.KeepAlive(Muxt);
-        Muxt.Close();
+        GC.KeepAlive(mutex);
+        mutex.Close();
     }
 
 
