@@ -719,7 +719,7 @@ namespace BlastStarRetro
         }
         i = 15;
         while (i >= 0) {
-            if ((EnePng[i] != -1) && (EnePng[i] < PNG_SPR)) {
+            if ((EnePng[i] != PNG_NONE) && (EnePng[i] < PNG_SPR)) {
                 ScrGrp.DrawImage(
                     ResPng[EnePng[i]], EneX[i], EneY[i],
                     new System.Drawing.Rectangle(
@@ -743,7 +743,7 @@ namespace BlastStarRetro
         while (i >= 0) {
             // Images at or after PNG_SPR are drawn here, over the text. Lower images are drawn
             // earlier with the background.
-            if ((EnePng[i] != -1) && (EnePng[i] >= PNG_SPR)) {
+            if ((EnePng[i] != PNG_NONE) && (EnePng[i] >= PNG_SPR)) {
                 ScrGrp.DrawImage(
                     ResPng[EnePng[i]], EneX[i], EneY[i] + 1, 
                     new System.Drawing.Rectangle(
@@ -756,7 +756,7 @@ namespace BlastStarRetro
         }
         i = 6;
         while (i >= 0) {
-            if ((MyPng[i] != -1)) {
+            if ((MyPng[i] != PNG_NONE)) {
                 ScrGrp.DrawImage(
                     ResPng[MyPng[i]], MyX[i], MyY[i] + 1, 
                     new System.Drawing.Rectangle(
@@ -842,7 +842,7 @@ namespace BlastStarRetro
         for (int i = 0; i < MY_MAX; i++) {
             MyX[i] = 0;
             MyY[i] = 0;
-            MyPng[i] = -1;
+            MyPng[i] = PNG_NONE;
             MyPos[i] = 0;
             MySize[i] = 0;
             MyHit[i] = -1;
@@ -863,7 +863,7 @@ namespace BlastStarRetro
             switch (MyShipPat)
             {
                 case MYSHIPPAT_NONE:
-                    MyPng[MY_SHIP] = -1;
+                    MyPng[MY_SHIP] = PNG_NONE;
                     MyShipTmr = 0;
                     break;
                 case MYSHIPPAT_MOVE:
@@ -976,7 +976,7 @@ namespace BlastStarRetro
                             MyShipWork--;
                             MyPos[MY_SHIP] = 0;
                         } else {
-                            MyPng[MY_SHIP] = -1;
+                            MyPng[MY_SHIP] = PNG_NONE;
                             TextNo = TEXT_GAMEOVER;
                             LoopSeq = LOOP_GAMEOVER;
                             LoopCnt = 266;
@@ -1010,7 +1010,7 @@ namespace BlastStarRetro
             if ((LoopCnt % 4) != 0) {
                 break;
             }
-            if (MyPng[i] == -1) {
+            if (MyPng[i] == PNG_NONE) {
                 MyX[i] = MyX[MY_SHIP];
                 MyY[i] = MyY[MY_SHIP];
                 MyPng[i] = PNG_SPR_MYSHOT;
@@ -1025,7 +1025,7 @@ namespace BlastStarRetro
         i = MY_SHOT_1;
         while (i <= MY_SHOT_3)
         {
-            if (MyPng[i] == -1) {
+            if (MyPng[i] == PNG_NONE) {
                 ;
             } else if (MyPng[i] == PNG_SPR_MYSHOT) {
                 // A shot that hit an enemy with more than 1 HP turns into a spark. The spark is
@@ -1037,15 +1037,15 @@ namespace BlastStarRetro
                         MyPos[i] = 0;
                         MySize[i] = 16;
                     } else {
-                        MyPng[i] = -1;
+                        MyPng[i] = PNG_NONE;
                     }
                 }
                 MyY[i] -= 8;
                 if (MyY[i] < 0) {
-                    MyPng[i] = -1;
+                    MyPng[i] = PNG_NONE;
                 }
             } else {
-                MyPng[i] = -1;
+                MyPng[i] = PNG_NONE;
             }
             i++;
         }
@@ -1111,7 +1111,7 @@ namespace BlastStarRetro
                              ((MyY[MY_LASER_1] + 4) < (MyLaserY + 16)))) {
                     i = 0;
                     while (i < ENE_MAX) {
-                        if (EnePng[i] == -1) {
+                        if (EnePng[i] == PNG_NONE) {
                             ;
                         } else if ((EneAttr[i] & ENEATTR_SEARCH) == 0) {
                             ;
@@ -1174,11 +1174,11 @@ namespace BlastStarRetro
                     MyPos[i] = png;
                     i--;
                 }
-                MyPng[MY_LASER_1] = -1;
+                MyPng[MY_LASER_1] = PNG_NONE;
                 // The laser may recharge only after all three segments have cleared.
-                if ((MyPng[MY_LASER_1] == -1) && 
-                                            (MyPng[MY_LASER_2] == -1) && 
-                                            (MyPng[MY_LASER_3] == -1)) {
+                if ((MyPng[MY_LASER_1] == PNG_NONE) && 
+                                            (MyPng[MY_LASER_2] == PNG_NONE) && 
+                                            (MyPng[MY_LASER_3] == PNG_NONE)) {
                     MyLaserPat = MYLASERPAT_NONE;
                 }
                 break;
@@ -1194,7 +1194,7 @@ namespace BlastStarRetro
         for (int i = 0; i < ENE_MAX; i++) {
             EneX[i] = 0;
             EneY[i] = 0;
-            EnePng[i] = -1;
+            EnePng[i] = PNG_NONE;
             EnePos[i] = 0;
             EneSize[i] = 0;
             EneHp[i] = 0;
@@ -1352,7 +1352,7 @@ namespace BlastStarRetro
                 case 250:   Ene250Move(i);    break;
                 case 255:   Ene255Move(i);    break;
             }
-            if (EnePng[i] != -1) {
+            if (EnePng[i] != PNG_NONE) {
                 // EneHit holds the index of the player object that touched this enemy this frame.
                 // 0 is the ship, 1 to 3 are shots and 4 to 6 are laser segments. So ">= 1" leaves
                 // out ship contact, and ">= 4" marks a laser hit.
@@ -1392,7 +1392,7 @@ namespace BlastStarRetro
                 if ((EneX[i] + EneSize[i] < 0) || (EneX[i] > 160) || 
                         ((EneY[i] + ResPng[EnePng[i]].Height) < 0) || 
                         (EneY[i] > HEIGHT)) {
-                    EnePng[i] = -1;
+                    EnePng[i] = PNG_NONE;
                     EnePat[i] = -1;
                     EneCtrlCnt--;
                 }
@@ -1811,7 +1811,7 @@ namespace BlastStarRetro
     {
         EneX[no] = 0;
         EneY[no] = 0;
-        EnePng[no] = -1;
+        EnePng[no] = PNG_NONE;
         EnePos[no] = 0;
         EneSize[no] = 0;
         EneHp[no] = 0;
@@ -1851,7 +1851,7 @@ namespace BlastStarRetro
                 } else {
                     if ((LoopCnt & 2) == 0) {
                         if (EnePng[no] == PNG_PCG_BEAM_0) {
-                            EnePng[no] = -1;
+                            EnePng[no] = PNG_NONE;
                         } else {
                             EnePng[no] = PNG_PCG_BEAM_0;
                         }
@@ -2014,7 +2014,7 @@ namespace BlastStarRetro
     {
         EneX[no] = 0;
         EneY[no] = 0;
-        EnePng[no] = -1;
+        EnePng[no] = PNG_NONE;
         EnePos[no] = 0;
         EneSize[no] = 0;
         EneHp[no] = 0;
@@ -2029,7 +2029,7 @@ namespace BlastStarRetro
     {
         int src;
         src = EneWork0[no];
-        if ((EneShotNo == src) && (EnePng[src] != -1) && (EnePng[no] == -1)) {
+        if ((EneShotNo == src) && (EnePng[src] != PNG_NONE) && (EnePng[no] == PNG_NONE)) {
             EneX[no] = EneX[src] + (EneSize[src] / 2) - 8;
             EneY[no] = EneY[src] + (ResPng[EnePng[src]].Height / 2) - 8;
             EnePng[no] = PNG_SPR_THORN;
@@ -2039,12 +2039,12 @@ namespace BlastStarRetro
             EneShotNo = -1;
             WavPlay(WAV_THORN, WAV_THORN);
         }
-        if (EnePng[no] != -1) {
+        if (EnePng[no] != PNG_NONE) {
             EneX[no] += EneWork1[no];
             EneY[no] += 1;
             if ((EneX[no] + EneSize[no] < 0) || (EneX[no] > 160) ||
                             (EneY[no] > HEIGHT)) {
-                EnePng[no] = -1;
+                EnePng[no] = PNG_NONE;
             }
         } else {
             if (EnePat[src] == -1) {
@@ -2095,7 +2095,7 @@ namespace BlastStarRetro
     {
         EneX[no] = 0;
         EneY[no] = 0;
-        EnePng[no] = -1;
+        EnePng[no] = PNG_NONE;
         EnePos[no] = 0;
         EneSize[no] = 0;
         EneHp[no] = 0;
@@ -2110,7 +2110,7 @@ namespace BlastStarRetro
     {
         int src;
         src = EneWork0[no];
-        if ((EneShotNo == src) && (EnePng[src] != -1) && (EnePng[no] == -1)) {
+        if ((EneShotNo == src) && (EnePng[src] != PNG_NONE) && (EnePng[no] == PNG_NONE)) {
             EneX[no] = EneX[src] + (EneSize[src] / 2) - 8;
             EneY[no] = EneY[src] + (ResPng[EnePng[src]].Height / 2) - 8;
             EnePng[no] = PNG_SPR_POLLEN;
@@ -2119,12 +2119,12 @@ namespace BlastStarRetro
             EneWork1[no] = EneShotWork;
             EneShotNo = -1;
         }
-        if (EnePng[no] != -1) {
+        if (EnePng[no] != PNG_NONE) {
             EneX[no] += EneWork1[no];
             EneY[no] += 2;
             if ((EneHit[no] != -1) || (EneX[no] + EneSize[no] < 0) || 
                        (EneX[no] > 160) || (EneY[no] > HEIGHT)) {
-                EnePng[no] = -1;
+                EnePng[no] = PNG_NONE;
                 if (EneHit[no] != -1) {
                     ScoreAdd(EnePts[no]);
                     WavPlay(WAV_BREAK, WAV_BREAK);
@@ -2414,7 +2414,7 @@ namespace BlastStarRetro
             EnePos[no] = 0;
         }
         if (EneWork0[no] == 104) {
-            EnePng[no] = -1;
+            EnePng[no] = PNG_NONE;
         }
         if (EneWork0[no] == 144) {
             EneX[no] = RandomGet(3, 11) * 8;
@@ -3006,7 +3006,7 @@ namespace BlastStarRetro
     {
         EneX[no] = 0;
         EneY[no] = 0;
-        EnePng[no] = -1;
+        EnePng[no] = PNG_NONE;
         EnePos[no] = 0;
         EneSize[no] = 0;
         EneHp[no] = 0;
@@ -3038,7 +3038,7 @@ namespace BlastStarRetro
             switch (EneWork1[no])
             {
                 case 0:
-                    EnePng[no] = -1;
+                    EnePng[no] = PNG_NONE;
                     break;
                 case 1:
                     if ((LoopCnt & 2) == 0) {
@@ -3064,7 +3064,7 @@ namespace BlastStarRetro
     {
         EneX[no] = 0;
         EneY[no] = 0;
-        EnePng[no] = -1;
+        EnePng[no] = PNG_NONE;
         EnePos[no] = 0;
         EneSize[no] = 0;
         EneHp[no] = 0;
@@ -3079,7 +3079,7 @@ namespace BlastStarRetro
     {
         int src;
         src = EneWork0[no];
-        if ((EneShotNo == src) && (EnePng[src] != -1) && (EnePng[no] == -1)) {
+        if ((EneShotNo == src) && (EnePng[src] != PNG_NONE) && (EnePng[no] == PNG_NONE)) {
             EneX[no] = EneX[src] + (EneSize[src] / 2) - 8;
             EneY[no] = EneY[src] + (ResPng[EnePng[src]].Height / 2) - 8;
             EnePng[no] = PNG_SPR_ENESHOT;
@@ -3088,12 +3088,12 @@ namespace BlastStarRetro
             EneWork1[no] = EneShotWork;
             EneShotNo = -1;
         }
-        if (EnePng[no] != -1) {
+        if (EnePng[no] != PNG_NONE) {
             EneX[no] += EneWork1[no];
             EneY[no] += 3;
             if ((EneHit[no] == MY_SHIP) || (EneX[no] + EneSize[no] < 0) || ( 
                       EneX[no] > 160) || (EneY[no] > HEIGHT)) {
-                EnePng[no] = -1;
+                EnePng[no] = PNG_NONE;
             }
         } else {
             if (EnePat[src] == -1) {
@@ -3107,7 +3107,7 @@ namespace BlastStarRetro
     {
         EneX[no] = 0;
         EneY[no] = 0;
-        EnePng[no] = -1;
+        EnePng[no] = PNG_NONE;
         EnePos[no] = 0;
         EneSize[no] = 0;
         EneHp[no] = 0;
@@ -3121,7 +3121,7 @@ namespace BlastStarRetro
     {
         int src;
         src = EneWork0[no];
-        if ((EneShotNo == src) && (EnePng[src] != -1) && (EnePng[no] == -1)) {
+        if ((EneShotNo == src) && (EnePng[src] != PNG_NONE) && (EnePng[no] == PNG_NONE)) {
             EneX[no] = EneX[src] + (EneSize[src] / 2) - 8;
             EneY[no] = EneY[src] + (ResPng[EnePng[src]].Height / 2) - 8;
             EnePng[no] = PNG_SPR_ENELASER;
@@ -3129,10 +3129,10 @@ namespace BlastStarRetro
             EneSize[no] = 16;
             EneShotNo = -1;
         }
-        if (EnePng[no] != -1) {
+        if (EnePng[no] != PNG_NONE) {
             EneY[no] += 6;
             if (EneY[no] > HEIGHT) {
-                EnePng[no] = -1;
+                EnePng[no] = PNG_NONE;
             }
         } else {
             if (EnePat[src] == -1) {
@@ -3146,7 +3146,7 @@ namespace BlastStarRetro
     {
         EneX[no] = 0;
         EneY[no] = 0;
-        EnePng[no] = -1;
+        EnePng[no] = PNG_NONE;
         EnePos[no] = 0;
         EneSize[no] = 0;
         EneHp[no] = 0;
@@ -3160,7 +3160,7 @@ namespace BlastStarRetro
     {
         int src;
         src = EneWork0[no];
-        if ((EneShotNo == src) && (EnePng[src] != -1) && (EnePng[no] == -1)) {
+        if ((EneShotNo == src) && (EnePng[src] != PNG_NONE) && (EnePng[no] == PNG_NONE)) {
             EneX[no] = EneX[src] + (EneSize[src] / 2) - 8;
             EneY[no] = EneY[src] + (ResPng[EnePng[src]].Height / 2) - 8;
             EnePng[no] = PNG_SPR_ENELASER;
@@ -3169,10 +3169,10 @@ namespace BlastStarRetro
             EneShotNo = -1;
             WavPlay(WAV_LASER, WAV_LASER);
         }
-        if (EnePng[no] != -1) {
+        if (EnePng[no] != PNG_NONE) {
             EneY[no] += 6;
             if (EneY[no] > HEIGHT) {
-                EnePng[no] = -1;
+                EnePng[no] = PNG_NONE;
             }
         } else {
             if (EnePat[src] == -1) {
@@ -3374,7 +3374,7 @@ namespace BlastStarRetro
                         EnePos[no] = 32;
                     }
                 } else {
-                    EnePng[no] = -1;
+                    EnePng[no] = PNG_NONE;
                     EneWork0[no] = 4;
                     EneWork1[no] = 48;    //wait
                 }
@@ -3442,7 +3442,7 @@ namespace BlastStarRetro
             i = ENE_MAX - 1;
             while (i >= 0)
             {
-                if (EnePng[i] == -1) {
+                if (EnePng[i] == PNG_NONE) {
                     ;
                 } else if ((EneAttr[i] & ENEATTR_HIT) == 0) {
                     ;
