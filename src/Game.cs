@@ -156,9 +156,9 @@ namespace BlastStarRetro
         private const int TEXT_ENDING   =  1;
         private const int TEXT_GAMEOVER =  2;
 
-        private int[] BgX = new int[10];
-        private int[] BgY = new int[10];
-        private int[] BgPos = new int[10];
+        private int[] BgX = new int[BG_MAX];
+        private int[] BgY = new int[BG_MAX];
+        private int[] BgPos = new int[BG_MAX];
         private int   BgSpeed;
         private const int BG_MAX = 10;
         private const int BGSPEED_OFF = -1;
@@ -166,12 +166,12 @@ namespace BlastStarRetro
         private const int BGSPEED_MIN = 1;
         private const int BGSPEED_MAX = 8;
 
-        private int[] MyX = new int[7];
-        private int[] MyY = new int[7];
-        private int[] MyPng = new int[7];
-        private int[] MyPos = new int[7];
-        private int[] MySize = new int[7];
-        private int[] MyHit = new int[7];
+        private int[] MyX = new int[MY_MAX];
+        private int[] MyY = new int[MY_MAX];
+        private int[] MyPng = new int[MY_MAX];
+        private int[] MyPos = new int[MY_MAX];
+        private int[] MySize = new int[MY_MAX];
+        private int[] MyHit = new int[MY_MAX];
         private const int MY_SHIP =     0;
         private const int MY_SHOT_1 =   1;
         private const int MY_SHOT_2 =   2;
@@ -201,20 +201,20 @@ namespace BlastStarRetro
         private const int MYLASERWAY_X =    1;
         private const int MYLASERWAY_Y =    2;
 
-        private int[]  EneX    = new int[16];
-        private int[]  EneY    = new int[16];
-        private int[]  EnePng  = new int[16];
-        private int[]  EnePos  = new int[16];
-        private int[]  EneSize = new int[16];
-        private int[]  EneHp   = new int[16];
-        private int[]  EneAttr = new int[16];
-        private int[]  EnePts  = new int[16];
-        private int[]  EneWork0 = new int[16];
-        private int[]  EneWork1 = new int[16];
-        private int[]  EneWork2 = new int[16];
-        private int[]  EneWork3 = new int[16];
-        private int[]  EnePat  = new int[16];
-        private int[]  EneHit  = new int[16];
+        private int[]  EneX    = new int[ENE_MAX];
+        private int[]  EneY    = new int[ENE_MAX];
+        private int[]  EnePng  = new int[ENE_MAX];
+        private int[]  EnePos  = new int[ENE_MAX];
+        private int[]  EneSize = new int[ENE_MAX];
+        private int[]  EneHp   = new int[ENE_MAX];
+        private int[]  EneAttr = new int[ENE_MAX];
+        private int[]  EnePts  = new int[ENE_MAX];
+        private int[]  EneWork0 = new int[ENE_MAX];
+        private int[]  EneWork1 = new int[ENE_MAX];
+        private int[]  EneWork2 = new int[ENE_MAX];
+        private int[]  EneWork3 = new int[ENE_MAX];
+        private int[]  EnePat  = new int[ENE_MAX];
+        private int[]  EneHit  = new int[ENE_MAX];
         private const int ENE_MAX = 16;
         private const int ENEATTR_NONE =   0;
         private const int ENEATTR_HIT =    1;
@@ -705,7 +705,7 @@ namespace BlastStarRetro
         int i;
         // BgSpeed -1 hides the stars. 0 keeps them drawn but still.
         if (BgSpeed >= BGSPEED_STOP) {
-            i = 9;
+            i = BG_MAX - 1;
             while (i >= 0) {
                 ScrGrp.DrawImage(
                     ResPng[PNG_PCG_STAR], BgX[i], BgY[i],
@@ -717,7 +717,7 @@ namespace BlastStarRetro
                 i--;
             }
         }
-        i = 15;
+        i = ENE_MAX - 1;
         while (i >= 0) {
             if ((EnePng[i] != PNG_NONE) && (EnePng[i] < PNG_SPR)) {
                 ScrGrp.DrawImage(
@@ -739,7 +739,7 @@ namespace BlastStarRetro
     private void SpriteDraw()
     {
         int i;
-        i = 15;
+        i = ENE_MAX - 1;
         while (i >= 0) {
             // Images at or after PNG_SPR are drawn here, over the text. Lower images are drawn
             // earlier with the background.
@@ -754,7 +754,7 @@ namespace BlastStarRetro
             }
             i--;
         }
-        i = 6;
+        i = MY_MAX - 1;
         while (i >= 0) {
             if ((MyPng[i] != PNG_NONE)) {
                 ScrGrp.DrawImage(
@@ -890,7 +890,7 @@ namespace BlastStarRetro
                     MySize[MY_SHIP] = 16;
                     MyShipTmr = 0;
                     MyShipWork = 5;
-                    WavPlay(WAV_DAMAGE, 3);
+                    WavPlay(WAV_DAMAGE, WAV_DAMAGE);
                     break;
             }
         }
@@ -943,7 +943,7 @@ namespace BlastStarRetro
                         if (ParamShield > 0) {
                             ParamShield--;
                             MyShipWork = 16;
-                            WavPlay(WAV_DAMAGE, 3);
+                            WavPlay(WAV_DAMAGE, WAV_DAMAGE);
                         } else {
                             MyShipPat = MYSHIPPAT_SET | MYSHIPPAT_BOMB;
                         }
@@ -1793,7 +1793,7 @@ namespace BlastStarRetro
             EneWork0[no] = EneX[no] + 8;
         }
         EneY[no] = -16;
-        EnePng[no] = 14;
+        EnePng[no] = PNG_PCG_PIPE;
         EneHp[no] = 0;
         EneAttr[no] = ENEATTR_HIT | ENEATTR_ATTACK;
         EnePts[no] = 0;
@@ -3277,7 +3277,7 @@ namespace BlastStarRetro
         // Consuming the one-shot fire flag here stops the same press from also firing at the ship.
         if ((KeyFlag & KEY_ON_FIRE) != KEY_OFF) {
             KeyFlag &= ~KEY_ON_FIRE;
-            ParamStage = 1;
+            ParamStage = PARAMSTAGE_INIT;
             start = true;
         }
         if ((KeyFlag & KEY_ON_SKIP) != KEY_OFF) {
