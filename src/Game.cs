@@ -2698,8 +2698,7 @@ namespace BlastStarRetro
         EneHp[no] = 0;
         EneAttr[no] = ENEATTR_HIT | ENEATTR_ATTACK;
         EnePts[no] = 5000;
-        // Each Ene140 spawn takes the next phase number from EneCtrlWork. The case labels are
-        // written as sums, but they are plain phase numbers 0 to 12.
+        // Each Ene140 spawn takes the next phase number from EneCtrlWork, 0 to 12.
         EneWork0[no] = EneCtrlWork;
         EneWork1[no] = 7;
         EneWork2[no] = 0;
@@ -2720,10 +2719,10 @@ namespace BlastStarRetro
             case 2:
                 EneX[no] = 8;
                 break;
-            case (1 + 2):
+            case 3:
                 EneX[no] = 56;
                 break;
-            case (2 + 2):
+            case 4:
                 EneX[no] = 56;
                 EneAttr[no] = ENEATTR_HIT | ENEATTR_ATTACK | ENEATTR_SEARCH;
                 break;
@@ -2739,8 +2738,8 @@ namespace BlastStarRetro
                 EnePos[no] = 0;
                 EneSize[no] = 8;
                 break;
-            case (4 + 3):
-            case (4 + 4):
+            case 7:
+            case 8:
                 // The body is aligned to the 8-pixel column two cells left of the ship and clamped
                 // to 0 to 120, which keeps the 40-wide body in the field.
                 EneX[no] = (MyX[MY_SHIP] / 8 - 2) * 8;
@@ -2752,13 +2751,13 @@ namespace BlastStarRetro
                 EneWork1[no] = 0;
                 EneWork2[no] = 8;
                 break;
-            case (6 + 3):
-            case (6 + 4):
-            case (6 + 5):
+            case 9:
+            case 10:
+            case 11:
                 EneX[no] = RandomGet(5, 10) * 8;
                 EneAttr[no] = ENEATTR_NONE;
                 break;
-            case ((6 + 3) + 3):
+            case 12:
                 EneX[no] = 56;
                 EneWork1[no] = 15;
                 break;
