@@ -2895,8 +2895,8 @@ namespace BlastStarRetro
                 case 8:
                     EneY[no] += EneWork2[no];
                     if (EneY[no] >= (16 * 9)) {
-                        // 1 + 2 + 4 = 7, so the body moves on every eighth frame.
-                        EneWork1[no] = 1 + 2 + 4;
+                        // Mask 7: the body moves on every eighth frame.
+                        EneWork1[no] = 7;
                         EneWork2[no] = -8;
                     }
                     break;
@@ -2954,7 +2954,7 @@ namespace BlastStarRetro
                                 // The final phase gets its HP only after it reaches y = 32. Before
                                 // that its 0 HP means it cannot take damage.
                                 EneHp[no] = 180;
-                                EneWork1[no] = 1 + 2 + 4;
+                                EneWork1[no] = 7;
                                 EneWork2[no] = 1;
                                 EneWork3[no] = 4;
                             }
